@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections;
 
-using EngineChess;
+using static EngineChess;
 
 public class PoleEdit : MonoBehaviour {
 

@@ -82,7 +82,7 @@ public class PositionFigure : MonoBehaviour {
 	//-------------------------------
 	public void	TryMoveFigure()
 	{
-		if(IsFigureUnderDesk())
+		if(IsFigureUnderDesk() && fl_active)
 		{
 			Vector2 p = ScreenPosToXYDeskPos();
 			if(p == GetXYDeskPos())

@@ -1,0 +1,5 @@
+public class PositionGame
+{
+	public string NamePosition = string.Empty;
+	public string NewPosition = string.Empty;
+}

@@ -1,0 +1,43 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+
+// Runs the example as a user does: commands on stdin, one data folder a "phone".
+public class Game
+{
+	public readonly string data = Path.Combine(Path.GetTempPath(), "chess-test-" + Guid.NewGuid().ToString("N"));
+
+	public string Run(string commands, string scene = null)
+	{
+		ProcessStartInfo psi = new ProcessStartInfo("dotnet");
+		psi.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "Example.dll"));
+		if(scene != null)
+			psi.ArgumentList.Add(scene);
+		psi.RedirectStandardInput = true;
+		psi.RedirectStandardOutput = true;
+		psi.Environment["PERSISTENT_DATA_PATH"] = data;
+		using(Process p = Process.Start(psi))
+		{
+			p.StandardInput.Write(commands.Replace("; ", "\n") + "\n");
+			p.StandardInput.Close();
+			string output = p.StandardOutput.ReadToEnd();
+			p.WaitForExit();
+			return output;
+		}
+	}
+
+	// the last `show`'s board, top row first
+	public static string Board(string output)
+	{
+		int i = output.LastIndexOf("board:\n");
+		return output.Substring(i + 7, 72).Replace("\n", "/");
+	}
+
+	// what the last `show` printed for NAME ("label LblWin: YOU WON!" -> "YOU WON!")
+	public static string Shown(string output, string kind, string name)
+	{
+		string key = kind + " " + name + ": ";
+		int i = output.LastIndexOf(key);
+		return i < 0 ? null : output.Substring(i + key.Length, output.IndexOf('\n', i) - i - key.Length);
+	}
+}
