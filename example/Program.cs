@@ -179,7 +179,12 @@ public static class Program
 				sb.AppendLine("slider " + go.name + ": " + go.GetComponent<UISlider>().value.ToString("0.00"));
 			if(go.GetComponent<UIInput>() != null)
 				sb.AppendLine("input " + go.name + ": " + go.GetComponent<UIInput>().value);
+			if(go.GetComponent<TweenAlpha>() != null && go.GetComponent<TweenAlpha>().enabled)
+				sb.AppendLine("fading " + go.name + ": " + go.GetComponent<TweenAlpha>().value.ToString("0.00"));
 		}
+		foreach(string tray in new[] { "TopGrid", "BottomGrid" })
+			if(GameObject.Find(tray) != null)
+				sb.AppendLine("tray " + tray + ": " + string.Concat(GameObject.Find(tray).transform.GetComponentsInChildren<PositionEditFig>(false).Select(f => Letter(f.color_figure, f.kind_figure)).Where(c => c != '\0')));
 		if(board != null)
 		{
 			sb.AppendLine("board:");

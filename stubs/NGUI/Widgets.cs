@@ -170,7 +170,7 @@ public class UIGrid : MonoBehaviour
 			{
 				continue;
 			}
-			t.localPosition = new Vector3(cellWidth * x, -cellHeight * y, t.localPosition.z);
+			t.localPosition = new Vector3(cellWidth * x, 0f - cellHeight * y, t.localPosition.z);
 			if (++x >= maxPerLine && maxPerLine > 0)
 			{
 				x = 0;

@@ -93,7 +93,7 @@ namespace UnityEngine
 				Thread.Sleep(TimeSpan.FromSeconds(next_frame - now));
 				now = clock.Elapsed.TotalSeconds;
 			}
-			next_frame = Math.Max(next_frame, now) + frame_time;
+			next_frame = (now - next_frame > frame_time ? now : next_frame) + frame_time;
 			frame++;
 			Time.deltaTime = frame == 1 ? (float)frame_time : (float)now - Time.time;
 			Time.time = (float)now;

@@ -20,6 +20,7 @@ public class PoleEdit : MonoBehaviour {
 	public GameObject ooo_b_back;
 	public GameObject oo_w_back;
 	public GameObject oo_b_back;
+	public GameObject dialogSaveLoad;
 
 	private static Vector2 pointcorner0 = new Vector2();
 	private static float sizecell0 = 1;
@@ -1100,6 +1101,24 @@ public class PoleEdit : MonoBehaviour {
 			}
 		}
 		return (w_on_desk & b_on_desk);
+	}
+
+	public void ClickBtnPlayPosition() {
+		if (IsFiguresOnDesk ()) {
+			StaticData.mode_game = StaticData.MODE_GAME.FEN;
+			StaticData.new_position = GetFen ();
+			Application.LoadLevel ("GameMainMenu");
+		}
+	}
+
+	public void ClickBtnSaveLoad() {
+		StaticData.new_position = GetFen ();
+		dialogSaveLoad.SetActive (true);
+	}
+
+	public void ClickBtnMainMenu() {
+		StaticData.mode_game = StaticData.MODE_GAME.STANDART;
+		Application.LoadLevel ("GameMainMenu");
 	}
 
 	private static int StringToInt(string s) {

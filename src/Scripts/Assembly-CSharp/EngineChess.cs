@@ -118,7 +118,7 @@ public class EngineChess : MonoBehaviour
 	public static AudioClip clipCheck;
 	public static AudioClip clipWin;
 
-	private STATE_E_CHESS state_ec = STATE_E_CHESS.LOAD;
+	private STATE_E_CHESS state_ec = STATE_E_CHESS.GAME;
 	public	STATE_E_STEPS state_ec_steps = STATE_E_STEPS.NONE;
 
 	[HideInInspector] public GameObject step_figure = null;
