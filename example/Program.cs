@@ -110,6 +110,8 @@ public static class Program
 				Frames(2);
 				break;
 			case "send":
+				if(p[1] == "VKAndroidManager" && (p[2] == "onAccessDenied" || p[2].EndsWith("Token") || p[2] == "onTokenExpired"))
+					com.gartanix.vksdk.VKUnityPlugin.Answered();	// the login's answer: the plug-in's own is dropped
 				if(p.Length > 3)
 					Named(p[1]).SendMessage(p[2], string.Join(" ", p.Skip(3)));
 				else
@@ -179,6 +181,8 @@ public static class Program
 				sb.AppendLine("slider " + go.name + ": " + go.GetComponent<UISlider>().value.ToString("0.00"));
 			if(go.GetComponent<UIInput>() != null)
 				sb.AppendLine("input " + go.name + ": " + go.GetComponent<UIInput>().value);
+			if(go.GetComponent<UIRoot>() != null)
+				sb.AppendLine("root " + go.name + ": " + go.GetComponent<UIRoot>().manualHeight);
 			if(go.GetComponent<TweenAlpha>() != null && go.GetComponent<TweenAlpha>().enabled)
 				sb.AppendLine("fading " + go.name + ": " + go.GetComponent<TweenAlpha>().value.ToString("0.00"));
 		}

@@ -26,6 +26,15 @@ public class Game
 		}
 	}
 
+	// a move by two taps on a board seen from white's side: "e2e4" -> "tap 450 150; tap 450 350; wait 0.4"
+	public static string Taps(params string[] moves)
+	{
+		string s = "";
+		foreach(string m in moves)
+			s += string.Format("tap {0} {1}; tap {2} {3}; wait 0.4; ", 50 + 100 * (m[0] - 'a'), 50 + 100 * (m[1] - '1'), 50 + 100 * (m[2] - 'a'), 50 + 100 * (m[3] - '1'));
+		return s;
+	}
+
 	// the last `show`'s board, top row first
 	public static string Board(string output)
 	{

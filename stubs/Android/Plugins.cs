@@ -1,5 +1,7 @@
-// Stands in for the Android plug-ins behind AndroidJavaObject: AdMob (no ad network here) and VK (signs in at once).
+// Stands in for the Android plug-ins behind AndroidJavaObject: AdMob (no ad network here) and VK (signs in after a
+// moment on its login screen, unless an answer is sent to VKAndroidManager first: see Answered).
 using System.IO;
+using System.Threading;
 using UnityEngine;
 
 namespace com.gartanix.admobsdk
@@ -38,12 +40,38 @@ namespace com.gartanix.vksdk
 {
 	public class VKUnityPlugin
 	{
+		const int login_ms = 500;	// the login screen, before the token comes back
 		static bool logged;
+		static Timer pending;
 
 		public void login()
 		{
-			logged = true;
-			EngineHost.UnitySendMessage("VKAndroidManager", "onReceiveNewToken", "");
+			lock(typeof(VKUnityPlugin))
+			{
+				Answered();
+				pending = new Timer(_ =>
+				{
+					lock(typeof(VKUnityPlugin))
+					{
+						if(pending == null)
+							return;
+						pending = null;
+						logged = true;
+						EngineHost.UnitySendMessage("VKAndroidManager", "onReceiveNewToken", "");
+					}
+				}, null, login_ms, Timeout.Infinite);
+			}
+		}
+
+		// the host delivered the login's answer itself (send VKAndroidManager onAccessDenied ...): no token comes
+		public static void Answered()
+		{
+			lock(typeof(VKUnityPlugin))
+			{
+				if(pending != null)
+					pending.Dispose();
+				pending = null;
+			}
 		}
 
 		public bool isLogged()
