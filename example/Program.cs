@@ -110,14 +110,17 @@ public static class Program
 				Frames(2);
 				break;
 			case "send":
-				if(p[1] == "VKAndroidManager" && (p[2] == "onAccessDenied" || p[2].EndsWith("Token") || p[2] == "onTokenExpired"))
+			{
+				bool plugin = p[1] == "VKAndroidManager" || p[1] == "AdMobManager";	// UnitySendMessage: always a string
+				if(p[1] == "VKAndroidManager" && (p[2] == "onAccessDenied" || p[2].Contains("Token")))
 					com.gartanix.vksdk.VKUnityPlugin.Answered();	// the login's answer: the plug-in's own is dropped
-				if(p.Length > 3)
+				if(p.Length > 3 || plugin)
 					Named(p[1]).SendMessage(p[2], string.Join(" ", p.Skip(3)));
 				else
 					Named(p[1]).SendMessage(p[2]);
 				Frames(3);
-				break;
+			}
+			break;
 			case "show":
 				Show();
 				break;

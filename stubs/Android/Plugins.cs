@@ -42,36 +42,25 @@ namespace com.gartanix.vksdk
 	{
 		const int login_ms = 500;	// the login screen, before the token comes back
 		static bool logged;
-		static Timer pending;
+		static int ticket;			// the login awaiting its answer
+		static Timer timer;
 
 		public void login()
 		{
-			lock(typeof(VKUnityPlugin))
+			int mine = Interlocked.Increment(ref ticket);
+			timer = new Timer(_ =>
 			{
-				Answered();
-				pending = new Timer(_ =>
-				{
-					lock(typeof(VKUnityPlugin))
-					{
-						if(pending == null)
-							return;
-						pending = null;
-						logged = true;
-						EngineHost.UnitySendMessage("VKAndroidManager", "onReceiveNewToken", "");
-					}
-				}, null, login_ms, Timeout.Infinite);
-			}
+				if(Interlocked.CompareExchange(ref ticket, mine + 1, mine) != mine)
+					return;
+				logged = true;
+				EngineHost.UnitySendMessage("VKAndroidManager", "onReceiveNewToken", "");
+			}, null, login_ms, Timeout.Infinite);
 		}
 
 		// the host delivered the login's answer itself (send VKAndroidManager onAccessDenied ...): no token comes
 		public static void Answered()
 		{
-			lock(typeof(VKUnityPlugin))
-			{
-				if(pending != null)
-					pending.Dispose();
-				pending = null;
-			}
+			Interlocked.Increment(ref ticket);
 		}
 
 		public bool isLogged()

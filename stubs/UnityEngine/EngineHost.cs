@@ -517,8 +517,10 @@ namespace UnityEngine
 				Component n = (Component)map[c];
 				for(Type t = c.GetType(); t != typeof(Component); t = t.BaseType)
 				{
+					// as Unity serializes: the game's public and [SerializeField] fields; the stand-ins' all
 					foreach(FieldInfo f in t.GetFields(all_fields))
-						f.SetValue(n, Remap(f.GetValue(c), map, false));
+						if(f.IsPublic || f.IsDefined(typeof(SerializeField)) || t.Assembly == typeof(EngineHost).Assembly)
+							f.SetValue(n, Remap(f.GetValue(c), map, false));
 				}
 				MonoBehaviour b = n as MonoBehaviour;
 				if((object)b != null)
