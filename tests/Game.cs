@@ -2,6 +2,9 @@ using System;
 using System.Diagnostics;
 using System.IO;
 
+// one game at a time: the scenes run at real time, and the engine thinks on its own thread
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 // Runs the example as a user does: commands on stdin, one data folder a "phone".
 public class Game
 {
