@@ -144,6 +144,21 @@ public class GameTests
 		Assert.Equal(start, Game.Board(o));
 	}
 
+	// the result panel's branches, from positions set in the editor (squares as white sees them)
+	static string Result(string drags, string black, string moves)
+	{
+		string o = new Game().Run("click BtnEdit; wait 0.3; " + drags + "click BtnPlayPosition; " + black + "click BtnPlayGame; wait 1.5; " + moves + "wait 3; show");
+		return Game.Shown(o, "label", "LblWin") + " " + Game.Shown(o, "label", "LblNumberWhite") + ":" + Game.Shown(o, "label", "LblNumberBlack");
+	}
+
+	[Fact]
+	public void J15_ResultBranches()
+	{
+		Assert.Equal("Stalemate 0:0", Result("drag WhiteKing 750 50; drag BlackKing 50 750; drag WhiteQueen 150 550; ", "", "tap 750 50; tap 650 50; "));
+		Assert.Equal("YOU LOST! 0:1", Result("drag WhiteKing 750 50; drag WhitePawn1 650 150; drag WhitePawn2 750 150; drag WhitePawn3 50 150; drag BlackKing 50 750; drag BlackQueen 450 750; ", "", "tap 50 150; tap 50 250; "));
+		Assert.Equal("YOU WON! 1:0", Result("drag WhiteKing 50 50; drag BlackKing 150 250; drag BlackQueen 750 750; ", "click TglBlack; ", "tap 50 50; tap 50 750; "));
+	}
+
 	[Fact]
 	public void J16_TheKeptGameIsRestoredAsBlack()
 	{
