@@ -157,6 +157,8 @@ public class GameTests
 		Assert.Equal("Stalemate 0:0", Result("drag WhiteKing 750 50; drag BlackKing 50 750; drag WhiteQueen 150 550; ", "", "tap 750 50; tap 650 50; "));
 		Assert.Equal("YOU LOST! 0:1", Result("drag WhiteKing 750 50; drag WhitePawn1 650 150; drag WhitePawn2 750 150; drag WhitePawn3 50 150; drag BlackKing 50 750; drag BlackQueen 450 750; ", "", "tap 50 150; tap 50 250; "));
 		Assert.Equal("YOU WON! 1:0", Result("drag WhiteKing 50 50; drag BlackKing 150 250; drag BlackQueen 750 750; ", "click TglBlack; ", "tap 50 50; tap 50 750; "));
+		string o = new Game().Run("click BtnPlay; click TglBlack; click TglUser; click BtnPlayGame; wait 0.5; tap 250 650; tap 250 550; wait 0.4; tap 350 150; tap 350 350; wait 0.4; tap 150 650; tap 150 450; wait 0.4; tap 450 50; tap 50 450; wait 3; show");
+		Assert.Equal("BLACK WON!", Game.Shown(o, "label", "LblWin"));
 	}
 
 	[Fact]

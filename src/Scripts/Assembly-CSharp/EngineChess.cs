@@ -1698,9 +1698,9 @@ public class EngineChess : MonoBehaviour
 								}
 								break;
 							case StaticData.TYPE_GAME.USER:
-								lb.text = "BLACK WIN!";
+								lb.text = "BLACK WON!";
 								StaticData.log_game("BLACK WON! (USER bl)");
-								StaticData.StrWin = "Games completed.\nBlack win!";
+								StaticData.StrWin = "Games completed.\nBlack won!";
 								if(StaticData.fl_allow_update_result_data)
 								{
 									StaticData.number_win_black++;
