@@ -56,11 +56,6 @@ namespace UnityEngine
 			get { return DeviceOrientation.Portrait; }
 		}
 
-		public static bool GetMouseButton(int button)
-		{
-			return button == 0 && held;
-		}
-
 		public static bool GetMouseButtonDown(int button)
 		{
 			return button == 0 && down;

@@ -1,7 +1,3 @@
-using System;
-using System.IO;
-using System.Xml.Serialization;
-
 public class StoreResultGame
 {
 	private const string c_name_file = "result.xml";
@@ -19,38 +15,12 @@ public class StoreResultGame
 		r.number_win_black = StaticData.number_win_black;
 		r.number_win_user = StaticData.number_win_user;
 		r.number_win_pc = StaticData.number_win_pc;
-		try
-		{
-			XmlSerializer serializer = new XmlSerializer(typeof(StoreResultGame));
-			using(FileStream stream = new FileStream(StoreWayOfSet.GetNameFile(c_name_file, true), FileMode.Create))
-			{
-				serializer.Serialize(stream, r);
-			}
-		}
-		catch(Exception e)
-		{
-			StaticData.error_log_game("error save result: " + e.Message);
-		}
+		StoreWayOfSet.SaveFile(c_name_file, r);
 	}
 	//----------------------------------------------------------------------
 	// the kept counters, null when there are none
 	internal static StoreResultGame Load()
 	{
-		string namefile = StoreWayOfSet.GetNameFile(c_name_file, false);
-		if(!File.Exists(namefile))
-			return null;
-		try
-		{
-			XmlSerializer serializer = new XmlSerializer(typeof(StoreResultGame));
-			using(FileStream stream = new FileStream(namefile, FileMode.Open))
-			{
-				return serializer.Deserialize(stream) as StoreResultGame;
-			}
-		}
-		catch(Exception e)
-		{
-			StaticData.error_log_game("error load result: " + e.Message);
-			return null;
-		}
+		return StoreWayOfSet.LoadFile<StoreResultGame>(c_name_file);
 	}
 }

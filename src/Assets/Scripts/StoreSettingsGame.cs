@@ -1,7 +1,3 @@
-using System;
-using System.IO;
-using System.Xml.Serialization;
-
 public class StoreSettingsGame
 {
 	private const string c_name_file = "settings.xml";
@@ -46,40 +42,13 @@ public class StoreSettingsGame
 	// the kept settings from disk, null when there are none
 	internal static StoreSettingsGame Load()
 	{
-		StoreSettingsGame loaded = null;
-		string namefile = StoreWayOfSet.GetNameFile(c_name_file, false);
-		if(File.Exists(namefile))
-		{
-			try
-			{
-				XmlSerializer serializer = new XmlSerializer(typeof(StoreSettingsGame));
-				using(FileStream stream = new FileStream(namefile, FileMode.Open))
-				{
-					loaded = serializer.Deserialize(stream) as StoreSettingsGame;
-				}
-			}
-			catch(Exception e)
-			{
-				StaticData.error_log_game("error load settings: " + e.Message);
-			}
-		}
+		StoreSettingsGame loaded = StoreWayOfSet.LoadFile<StoreSettingsGame>(c_name_file);
 		settings = (loaded != null) ? loaded : new StoreSettingsGame();
 		return loaded;
 	}
 	//----------------------------------------------------------------------
 	private static void Save(StoreSettingsGame s)
 	{
-		try
-		{
-			XmlSerializer serializer = new XmlSerializer(typeof(StoreSettingsGame));
-			using(FileStream stream = new FileStream(StoreWayOfSet.GetNameFile(c_name_file, true), FileMode.Create))
-			{
-				serializer.Serialize(stream, s);
-			}
-		}
-		catch(Exception e)
-		{
-			StaticData.error_log_game("error save settings: " + e.Message);
-		}
+		StoreWayOfSet.SaveFile(c_name_file, s);
 	}
 }

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using System.IO;
+using System.Xml.Serialization;
 
 public static class StoreWayOfSet
 {
@@ -111,8 +112,45 @@ public static class StoreWayOfSet
 		data.onlyonstepforeundo = onlyonestep;
 	}
 	//----------------------------------------------------------------------
-	// a file of the store folder (Application.persistentDataPath/Settings)
-	internal static string GetNameFile(string namefile, bool create_folder)
+	// a settings object to its XML file in the store folder (Application.persistentDataPath/Settings)
+	internal static void SaveFile(string namefile, object obj)
+	{
+		try
+		{
+			XmlSerializer serializer = new XmlSerializer(obj.GetType());
+			using(FileStream stream = new FileStream(GetNameFile(namefile, true), FileMode.Create))
+			{
+				serializer.Serialize(stream, obj);
+			}
+		}
+		catch(Exception e)
+		{
+			StaticData.error_log_game("error save " + namefile + ": " + e.Message);
+		}
+	}
+	//----------------------------------------------------------------------
+	// the object kept in that file, null when there is none
+	internal static T LoadFile<T>(string namefile) where T : class
+	{
+		string fullname = GetNameFile(namefile, false);
+		if(!File.Exists(fullname))
+			return null;
+		try
+		{
+			XmlSerializer serializer = new XmlSerializer(typeof(T));
+			using(FileStream stream = new FileStream(fullname, FileMode.Open))
+			{
+				return serializer.Deserialize(stream) as T;
+			}
+		}
+		catch(Exception e)
+		{
+			StaticData.error_log_game("error load " + namefile + ": " + e.Message);
+			return null;
+		}
+	}
+	//----------------------------------------------------------------------
+	private static string GetNameFile(string namefile, bool create_folder)
 	{
 		string folder = Application.persistentDataPath + "/Settings";
 		if(create_folder && !Directory.Exists(folder))
