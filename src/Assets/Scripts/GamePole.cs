@@ -69,6 +69,7 @@ public class GamePole: MonoBehaviour {
 		StaticData.eventAccessDenied = new MessageEventDelegate(EventAccessDenied);
 		StaticData.eventTokenExpired = new MessageEventDelegate(EventTokenExpired);
 
+		fl_disabel_menu = false;
 		head_for_liststrlog = 0;
 		tail_for_liststrlog = 0;
 		state_scroll = statescroll.NONE;

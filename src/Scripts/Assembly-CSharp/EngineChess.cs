@@ -147,6 +147,7 @@ public class EngineChess : MonoBehaviour
 			case StaticData.MODE_GAME.FEN: clipWin  = Resources.Load("gong2", typeof(AudioClip)) as AudioClip; break;
 		}
 		self_object = gameObject;
+		s_thrad_thinking = t_kind_thread_thinking.NONE;
 		
 		listFiguries.Clear();
 
@@ -254,7 +255,7 @@ public class EngineChess : MonoBehaviour
 				case STATE_E_STEPS.NONE:
 					break;
 				case STATE_E_STEPS.STEP1:
-					if(Input.GetMouseButtonDown(0))
+					if(Input.GetMouseButtonDown(0) && panelGamePole.activeSelf)
 					{
 						Vector3 vpos3 = Camera.main.ScreenToWorldPoint(Input.mousePosition);
 						ShowStep2(vpos3);
@@ -413,6 +414,7 @@ public class EngineChess : MonoBehaviour
 			StaticData.log_game("[store] color game: " + ws.colorDesk, true);
 			StaticData.state_color_game = ws.colorDesk;
 			StaticData.state_type_game = ws.typegame;
+			StaticData.fl_allow_update_result_data = ws.allowupdateresultgame;
 			this.time_white_sec_game = ws.timesecwhite;
 			this.time_white_min_game = ws.timeminwhite;
 			this.time_black_sec_game = ws.timesecblack;
@@ -423,6 +425,15 @@ public class EngineChess : MonoBehaviour
 		else
 		{
 			StaticData.fl_allow_update_result_data = true; // for undo on PC
+			
+			// free timer
+			this.time_white_msec_game = 0;
+			this.time_white_sec_game = 0;
+			this.time_white_min_game = 0;
+			this.time_black_msec_game = 0;
+			this.time_black_sec_game = 0;
+			this.time_black_min_game = 0;
+			HideMessageGame();
 			
 			DisactiveAllFiguries();
 			SetActiveNextColorForMoves(current_color_move, true);
@@ -1159,7 +1170,11 @@ public class EngineChess : MonoBehaviour
 			AnimationR.StopShowAnimR(AnimationR.c_duration_tween_alfa);
 		}
 		
+		bool hint_lost = !b_think_result && s_thrad_thinking == t_kind_thread_thinking.THINKINGPROMT;
 		s_thrad_thinking = t_kind_thread_thinking.NONE;
+		// a move made during the hint: the computer's answer waited for it
+		if(hint_lost && StaticData.state_type_game == StaticData.TYPE_GAME.PC && current_color_move != StaticData.state_color_game)
+			StartThinking(t_kind_thread_thinking.THINKING);
 	}
 
 	public void OnFinishedTweenAlphaPanelSelectFigs()
@@ -1439,7 +1454,7 @@ public class EngineChess : MonoBehaviour
 	
 	public void onClickBtnUndo()
 	{
-		if(GamePole.fl_disabel_menu)
+		if(GamePole.fl_disabel_menu || s_thrad_thinking != t_kind_thread_thinking.NONE)
 			return;
 		
 		HideAllSteps();
@@ -1737,6 +1752,7 @@ public class EngineChess : MonoBehaviour
 		}
 		
 		StoreResultGame.Dump();
+		DumpMoves();
 	}
 	
 	public void ShowPanelWin(string notation)
@@ -2004,7 +2020,7 @@ public class EngineChess : MonoBehaviour
 				{
 					undo = false;
 					ws.onlyonstepforeundo = false;
-					ChangeCurrentColorMove();
+					SetActiveFiguriesFromColor(ChangeCurrentColorMove());
 				}
 				
 				if(undo)
@@ -2045,6 +2061,7 @@ public class EngineChess : MonoBehaviour
 			}
 			
 			StoreWayOfSet.UndoMove();
+			DumpMoves();
 			
 			// undo log on panel
 			GamePole.UndoLog();
@@ -2561,6 +2578,8 @@ public class EngineChess : MonoBehaviour
 			GameObject fig = listFiguries[i] as GameObject;
 			PositionFigure posfig = fig.GetComponent<PositionFigure>();
 			posfig.SetInfoDesk(tp1_lcl, sizecell_lcl);
+			if(posfig.GetXYDeskPos() != posfig.GetXYCurrentDeskPos())
+				continue;
 			posfig.SetXYPosGrid((int)posfig.GetXYDeskPos().x, (int)posfig.GetXYDeskPos().y);
 		}
 	}
