@@ -23,8 +23,11 @@ public class EditorTests
 	public void J17_CountersOnReturn()
 	{
 		string o = new Game().Run(kings + "drag WhiteRook 50 50; drag WhiteRook 750 50; drag WhiteRook 350 50; show; "
-			+ "swipe 350 50 400 1000; swipe 750 50 400 1000; swipe 50 50 400 1000; drag CastlingBlackOOO 300 300; swipe 20 780 400 1000; show");
+			+ "swipe 350 50 400 1000; drag WhiteQueen 250 250; drag WhiteQueen 550 250; swipe 550 250 400 1000; show; "
+			+ "swipe 750 50 400 1000; swipe 50 50 400 1000; swipe 250 250 400 1000; drag CastlingBlackOOO 300 300; swipe 20 780 400 1000; show");
 		Assert.Contains("tray BottomGrid: QRBNPPPPPPP\n", o);
+		// the extra rook and the extra queen back: each gives its pawn back at once
+		Assert.Equal("QRBNPPPPPPPP", Game.Shown(o.Substring(0, o.IndexOf("> swipe 750 50")), "tray", "BottomGrid"));
 		Assert.Equal("QRBNPPPPPPPP", Game.Shown(o, "tray", "BottomGrid"));
 		Assert.Equal("....k.../......../......../......../......../......../......../....K.../", Game.Board(o));
 		Assert.Null(Game.Shown(o, "castling", "CastlingBlackOOO"));

@@ -60,18 +60,33 @@ public class GameTests
 	[Fact]
 	public void J11_HintBlinksAndLeavesThePosition()
 	{
-		string o = new Game().Run(vs_pc + "click BtnHint; wait 2; show");
-		Assert.Contains("fading ShowPoint1", o);
-		Assert.Contains("fading ShowPoint2", o);
-		Assert.Equal(start, Game.Board(o));
+		string o = new Game().Run(vs_pc + "click BtnHint; wait 2; show; click BtnHint; " + Game.Taps("e2e4") + "wait 3; show");
+		string hint = o.Substring(0, o.LastIndexOf("> click BtnHint"));
+		Assert.Contains("fading ShowPoint1", hint);
+		Assert.Contains("fading ShowPoint2", hint);
+		Assert.Equal(start, Game.Board(hint));
+		// a move made before the hint shows: the computer still answers it
+		Assert.NotEqual(start.Substring(0, 18), Game.Board(o).Substring(0, 18));
 	}
 
 	[Fact]
 	public void J12_Undo()
 	{
-		Assert.Equal(start, Game.Board(new Game().Run(vs_pc + Game.Taps("e2e4") + "wait 3; click BtnUndo; wait 2; show")));
+		Game g = new Game();
+		Assert.Equal(start, Game.Board(g.Run(vs_pc + Game.Taps("e2e4") + "wait 3; click BtnUndo; wait 2; show")));
+		Assert.Empty(SerializatorWayOfSet.DeXml(Path.Combine(g.data, "Settings", "wayofset.xml")).fullset);
 		string o = new Game().Run(two_players + Game.Taps("e2e4", "d7d5") + "click BtnUndo; wait 1; show");
 		Assert.Equal("rnbqkbnr/pppppppp/......../......../....P.../......../PPPP.PPP/RNBQKBNR/", Game.Board(o));
+
+		// no undo while the computer thinks
+		o = new Game().Run(vs_pc + Game.Taps("e2e4") + "wait 3; " + Game.Taps("d2d4") + "click BtnUndo; wait 3; show");
+		Assert.Equal("...PP...", Game.Board(o).Split('/')[4]);
+		Assert.Equal(2, Regex.Matches(o, "thinking done: true;").Count);
+
+		// the user's mating move undone: the user's figures are dragged again
+		o = new Game().Run("click BtnEdit; wait 0.3; drag WhiteKing 150 550; drag BlackKing 50 750; drag WhiteRook 750 50; click BtnPlayPosition; click BtnPlayGame; wait 1.5; "
+			+ "tap 750 50; tap 750 750; wait 3; click BtnBack; click BtnUndo; wait 1; drag figure1 650 50; wait 3; show");
+		Assert.EndsWith("......R./", Game.Board(o));
 	}
 
 	[Collection("Store")]
@@ -112,6 +127,11 @@ public class GameTests
 			Assert.Contains("label LabelLog: 8. d4 d5", o.Substring(shown));
 			Assert.DoesNotContain("17. Nc3 Nc6", o.Substring(shown, o.LastIndexOf("> send") - shown));
 			Assert.Contains("17. Nc3 Nc6", o.Substring(o.LastIndexOf("> send")));
+
+			// a tap on the pause panel is not a move of the figure chosen before it
+			o = new Game().Run(two_players + Game.Taps("e2e4", "a7a6", "e4e5", "a6a5") + "tap 450 450; click BtnPause; tap 400 580; wait 0.5; show");
+			Assert.Equal("p...P...", Game.Board(o).Split('/')[3]);
+			Assert.NotNull(Game.Shown(o, "button", "BtnLogResume"));
 		}
 	}
 
@@ -137,9 +157,13 @@ public class GameTests
 		Assert.Single(Directory.GetFiles(Path.Combine(g.data, "Img"), "*.jpg"));
 		Assert.Equal("CHECK", Game.Shown(o, "label", "LblMessage"));
 
+		// the finished game continued after the app closed is not counted again; after the menu a new game's buttons work
 		string taps = string.Concat(Enumerable.Repeat("tap 780 1270; ", 9));
-		o = g.Run("click BtnPlay; click BtnNo; click TglUser; click BtnPlayGame; wait 0.5; " + Game.Taps(fools_mate.Split(' ')) + "wait 2; show; " + taps + "show; click BtnReset; wait 0.5; show");
-		Assert.Equal("2", Game.Shown(o.Substring(0, o.IndexOf("> tap 780")), "label", "LblNumberBlack"));
+		o = g.Run("click BtnPlay; click BtnYes; wait 0.5; tap 780 1270; wait 3; show; click BtnWinMenu; click BtnPlay; click BtnNo; click TglUser; click BtnPlayGame; wait 0.5; click BtnPause; show; click BtnResume; "
+			+ Game.Taps(fools_mate.Split(' ')) + "wait 2; show; " + taps + "show; click BtnReset; wait 0.5; show");
+		Assert.Equal("1", Game.Shown(o.Substring(0, o.IndexOf("> click BtnWinMenu")), "label", "LblNumberBlack"));
+		Assert.Equal("enabled", Game.Shown(o.Substring(0, o.IndexOf("> click BtnResume")), "button", "BtnResume"));
+		Assert.Equal("2", Game.Shown(o.Substring(0, o.IndexOf("> tap 780", o.IndexOf("> click BtnResume"))), "label", "LblNumberBlack"));
 		Assert.Equal("0", Game.Shown(o, "label", "LblNumberBlack"));
 		Assert.Equal(start, Game.Board(o));
 	}
@@ -159,6 +183,15 @@ public class GameTests
 		Assert.Equal("YOU WON! 1:0", Result("drag WhiteKing 50 50; drag BlackKing 150 250; drag BlackQueen 750 750; ", "click TglBlack; ", "tap 50 50; tap 50 750; "));
 		string o = new Game().Run("click BtnPlay; click TglBlack; click TglUser; click BtnPlayGame; wait 0.5; tap 250 650; tap 250 550; wait 0.4; tap 350 150; tap 350 350; wait 0.4; tap 150 650; tap 150 450; wait 0.4; tap 450 50; tap 50 450; wait 3; show");
 		Assert.Equal("BLACK WON!", Game.Shown(o, "label", "LblWin"));
+
+		// a promotion chosen after the screen turned; the new game's clocks; the result not counted again when continued
+		Game g = new Game();
+		o = g.Run("click BtnEdit; wait 0.3; drag WhiteKing 150 550; drag BlackKing 50 750; drag WhitePawn1 650 650; click BtnPlayPosition; click TglUser; click BtnPlayGame; wait 2.5; "
+			+ "tap 650 650; tap 650 750; wait 0.6; screen 1280 800; wait 0.3; click BtnSelectFerze; wait 3; show; click BtnReset; wait 0.5; show");
+		Assert.Equal("1", Game.Shown(o.Substring(0, o.IndexOf("> click BtnReset")), "label", "LblNumberWhite"));
+		Assert.Equal("00:00", Game.Shown(o, "label", "LblTimeWhite"));
+		Assert.Null(Game.Shown(o.Substring(o.LastIndexOf("scene:")), "label", "LblMessage"));
+		Assert.Equal("1", Game.Shown(g.Run("click BtnPlay; click BtnYes; wait 0.5; tap 780 1270; wait 3; show"), "label", "LblNumberWhite"));
 	}
 
 	[Fact]

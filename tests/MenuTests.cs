@@ -43,9 +43,11 @@ public class MenuTests
 	[Fact]
 	public void J4_NewGameFromTheMenu()
 	{
-		string o = new Game().Run("click BtnPlay; click BtnPlayGame; wait 0.3; show");
+		string o = new Game().Run("click BtnPlay; click BtnPlayGame; wait 0.3; show; " + Game.Taps("e2e4") + "click BtnMenu; click BtnPlay; click BtnNo; click BtnPlayGame; wait 0.5; " + Game.Taps("e2e4") + "wait 3; show");
 		Assert.Contains("scene: GamePole", o);
-		Assert.Equal("rnbqkbnr/pppppppp/......../......../......../......../PPPPPPPP/RNBQKBNR/", Game.Board(o));
+		Assert.Equal("rnbqkbnr/pppppppp/......../......../......../......../PPPPPPPP/RNBQKBNR/", Game.Board(o.Substring(0, o.IndexOf("> tap"))));
+		// the game left while the computer thought: the new game's computer answers
+		Assert.NotEqual("rnbqkbnr/pppppppp/", Game.Board(o).Substring(0, 18));
 	}
 
 	[Fact]

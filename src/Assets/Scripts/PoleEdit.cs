@@ -487,7 +487,8 @@ public class PoleEdit : MonoBehaviour {
 			}
 			for (int i = 0; i < listfigures.Count; i++) {
 				PositionEditFig poseditfig = ((GameObject)listfigures [i]).GetComponent<PositionEditFig> ();
-				if (poseditfig != null) {
+				// all the pawns, and the other pieces that stay on the board
+				if (poseditfig != null && (poseditfig.kind_figure == t_kind_figures.PAWN || ((GameObject)listfigures [i]).transform.parent == transform)) {
 					switch(poseditfig.kind_figure) {
 					case t_kind_figures.PAWN: 
 						count_pawn++;  
@@ -508,18 +509,18 @@ public class PoleEdit : MonoBehaviour {
 				}
 			}
 
-			count_fers--; 
-			if (count_rook == 1) {
+			if (count_fers > 0) count_fers--; 
+			if (count_rook <= 1) {
 				count_rook = 0;
 			} else {
 				count_rook -= 2; 
 			}
-			if (count_horse == 1) {
+			if (count_horse <= 1) {
 				count_horse = 0; 
 			} else {
 				count_horse -= 2; 
 			}
-			if (count_bishop == 1) {
+			if (count_bishop <= 1) {
 				count_bishop = 0; 
 			} else {
 				count_bishop -= 2; 
