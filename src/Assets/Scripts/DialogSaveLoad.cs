@@ -14,7 +14,7 @@ public class DialogSaveLoad : MonoBehaviour
 		RESAVE
 	}
 
-	private enum STATE_BLOMK_SPRITE
+	private enum STATE_BLIMK_SPRITE
 	{
 		NONE,
 		ST1,
@@ -49,7 +49,7 @@ public class DialogSaveLoad : MonoBehaviour
 	private TweenAlpha uitweenalpha;
 
 	STATE_DIALOG_YES_NO state_dialog = STATE_DIALOG_YES_NO.NONE;
-	STATE_BLOMK_SPRITE state_blimk_alpha = STATE_BLOMK_SPRITE.NONE;
+	STATE_BLIMK_SPRITE state_blimk_alpha = STATE_BLIMK_SPRITE.NONE;
 
 	static private GameObject self_object;
 
@@ -59,12 +59,12 @@ public class DialogSaveLoad : MonoBehaviour
 		prefabItemPositionGame = Instantiate (Resources.Load("prefab/ItemPositionGame")) as GameObject;
 		prefabItemPositionGame.name = "ItemPositionGame";
 		prefabItemPositionGame.SetActive (false);
-		uilbloaddel = labelLoadDel.GetComponent<UILabel> () as UILabel;
-		uiinputname = inputName.GetComponent<UIInput> () as UIInput;
-		uistringdialog = stringDialog.GetComponent<UILabel> () as UILabel;
+		uilbloaddel = labelLoadDel.GetComponent<UILabel> ();
+		uiinputname = inputName.GetComponent<UIInput> ();
+		uistringdialog = stringDialog.GetComponent<UILabel> ();
 		panelYesNo.SetActive (false);
 
-		uitweenalpha = loadTitleSprite.GetComponent<TweenAlpha> () as TweenAlpha;
+		uitweenalpha = loadTitleSprite.GetComponent<TweenAlpha> ();
 		uitweenalpha.enabled = false;
 		EventDelegate.Set (uitweenalpha.onFinished, OnFinishedTweenAlpha);
 	}
@@ -101,7 +101,7 @@ public class DialogSaveLoad : MonoBehaviour
 			StaticData.is_edited_position = false;
 			Application.LoadLevel("GameEditPlay");
 		} else {
-			StatBlimkSpriteLoadPosition();
+			StartBlimkSpriteLoadPosition();
 		}
 	}
 
@@ -112,7 +112,7 @@ public class DialogSaveLoad : MonoBehaviour
 			uistringdialog.text = "Delete \"" + uilbloaddel.text + "\" ?";
 			panelYesNo.SetActive (true);
 		} else {
-			StatBlimkSpriteLoadPosition();
+			StartBlimkSpriteLoadPosition();
 		}
 	}
 
@@ -163,15 +163,15 @@ public class DialogSaveLoad : MonoBehaviour
 				PositionGame pos = serializer.Deserialize (stream) as PositionGame;
 				stream.Close();
 				Transform[] widgets = newitem.transform.GetComponentsInChildren<Transform>(true);
-				foreach (Transform widght in widgets) {
-					UILabel lbl = widght.gameObject.GetComponent<UILabel>();
+				foreach (Transform widget in widgets) {
+					UILabel lbl = widget.gameObject.GetComponent<UILabel>();
 					if(lbl != null)
 					{
-						if(widght.gameObject.name == "TitleFile")
+						if(widget.gameObject.name == "TitleFile")
 							lbl.text = pos.NamePosition;
-						else if(widght.gameObject.name == "PosGame")
+						else if(widget.gameObject.name == "PosGame")
 							lbl.text = pos.NewPosition;
-						else if(widght.gameObject.name == "NameFile")
+						else if(widget.gameObject.name == "NameFile")
 							lbl.text = fi.FullName;
 					}
 				}
@@ -195,14 +195,14 @@ public class DialogSaveLoad : MonoBehaviour
 	{
 		GameObject item_save = null;
 
-		PositionGame posulote = new PositionGame();
-		posulote.NewPosition = StaticData.new_position;
-		posulote.NamePosition = uiinputname.value;
-		StaticData.log_game("save position: " + posulote.NewPosition + " " + posulote.NamePosition);
+		PositionGame position = new PositionGame();
+		position.NewPosition = StaticData.new_position;
+		position.NamePosition = uiinputname.value;
+		StaticData.log_game("save position: " + position.NewPosition + " " + position.NamePosition);
 		
 		XmlSerializer serializer = new XmlSerializer (typeof(PositionGame));
 		FileStream stream = new FileStream (new_name_file_position, FileMode.Create);
-		serializer.Serialize (stream, posulote);
+		serializer.Serialize (stream, position);
 		stream.Close();
 
 		if (is_new_item)
@@ -211,43 +211,43 @@ public class DialogSaveLoad : MonoBehaviour
 			item_save = find_item_position;
 
 		Transform[] widgets = item_save.transform.GetComponentsInChildren<Transform>(true);
-		foreach (Transform widght in widgets) {
-			UILabel lbl = widght.gameObject.GetComponent<UILabel>();
+		foreach (Transform widget in widgets) {
+			UILabel lbl = widget.gameObject.GetComponent<UILabel>();
 			if(lbl != null)
 			{
-				if(widght.gameObject.name == "TitleFile")
+				if(widget.gameObject.name == "TitleFile")
 					lbl.text = uiinputname.value;
-				else if(widght.gameObject.name == "PosGame")
+				else if(widget.gameObject.name == "PosGame")
 					lbl.text = StaticData.new_position;
-				else if(widght.gameObject.name == "NameFile")
+				else if(widget.gameObject.name == "NameFile")
 					lbl.text = new_name_file_position;
 			}
 		}
 
-		item_save.name = posulote.NamePosition;
+		item_save.name = position.NamePosition;
 		StartCoroutine(UpdateGridPos());
 	}
 
-	static public GameObject GeSelfObject()
+	static public GameObject GetSelfObject()
 	{
 		return self_object;
 	}
 	
-	public void UpdateClickItemPositionGame(GameObject itempoition)
+	public void UpdateClickItemPositionGame(GameObject itemposition)
 	{
-		selecteditempos = itempoition;
-		Transform[] widgets = itempoition.transform.GetComponentsInChildren<Transform>(true);
-		foreach (Transform widght in widgets) {
-			UILabel lbl = widght.gameObject.GetComponent<UILabel>();
+		selecteditempos = itemposition;
+		Transform[] widgets = itemposition.transform.GetComponentsInChildren<Transform>(true);
+		foreach (Transform widget in widgets) {
+			UILabel lbl = widget.gameObject.GetComponent<UILabel>();
 			if(lbl != null)
 			{
-				if(widght.gameObject.name == "TitleFile")
+				if(widget.gameObject.name == "TitleFile")
 				{
 					load_title_position = lbl.text;
 					uilbloaddel.text = lbl.text;
 					uiinputname.value = lbl.text;
 				}
-				else if(widght.gameObject.name == "NameFile")
+				else if(widget.gameObject.name == "NameFile")
 				{
 					load_name_file_position = lbl.text;
 				}
@@ -258,10 +258,10 @@ public class DialogSaveLoad : MonoBehaviour
 	void DeleteItemFromList()
 	{
 		Transform[] widgets = gridPosition.transform.GetComponentsInChildren<Transform>(true);
-		foreach (Transform widght in widgets) {
-			if(widght.gameObject == selecteditempos)
+		foreach (Transform widget in widgets) {
+			if(widget.gameObject == selecteditempos)
 			{
-				NGUITools.Destroy(widght.gameObject);
+				NGUITools.Destroy(widget.gameObject);
 				break;
 			}
 		}
@@ -271,24 +271,24 @@ public class DialogSaveLoad : MonoBehaviour
 	bool IsTitlePositionPresent(string new_title_pos)
 	{
 		bool is_present = false;
-		bool is_seach = true;
+		bool is_search = true;
 		Transform[] widgets = gridPosition.transform.GetComponentsInChildren<Transform>(true);
-		foreach (Transform widght in widgets) {
-			if(widght.gameObject.name == "TitleFile")
+		foreach (Transform widget in widgets) {
+			if(widget.gameObject.name == "TitleFile")
 			{
-				UILabel lbl = widght.gameObject.GetComponent<UILabel>();
+				UILabel lbl = widget.gameObject.GetComponent<UILabel>();
 				if(lbl != null)
 				{
 					if(lbl.text == new_title_pos)
 					{
-						find_item_position = widght.gameObject.transform.parent.gameObject;
+						find_item_position = widget.gameObject.transform.parent.gameObject;
 						is_present = true;
-						is_seach = false;
-						Transform[] widgets2 = widght.gameObject.transform.parent.GetComponentsInChildren<Transform>(true);
-						foreach (Transform widght2 in widgets2) {
-							if(widght2.gameObject.name == "NameFile")
+						is_search = false;
+						Transform[] widgets2 = widget.gameObject.transform.parent.GetComponentsInChildren<Transform>(true);
+						foreach (Transform widget2 in widgets2) {
+							if(widget2.gameObject.name == "NameFile")
 							{
-								lbl = widght2.gameObject.GetComponent<UILabel>();
+								lbl = widget2.gameObject.GetComponent<UILabel>();
 								new_name_file_position = lbl.text;
 								break;
 							}
@@ -297,7 +297,7 @@ public class DialogSaveLoad : MonoBehaviour
 					}
 				}
 			}
-			if(is_seach == false)
+			if(is_search == false)
 				break;
 		}
 		return is_present;
@@ -318,7 +318,7 @@ public class DialogSaveLoad : MonoBehaviour
 		prefabItemPositionGame.SetActive (false);
 		
 		newitem.AddComponent ("SelectItemPositioGame");
-		SelectItemPositioGame select = newitem.GetComponent<SelectItemPositioGame>() as SelectItemPositioGame;
+		SelectItemPositioGame select = newitem.GetComponent<SelectItemPositioGame>();
 		select.AttachNotify ();
 		return newitem;
 	}
@@ -326,38 +326,38 @@ public class DialogSaveLoad : MonoBehaviour
 	private void OnFinishedTweenAlpha()
 	{
 		switch (state_blimk_alpha) {
-		case STATE_BLOMK_SPRITE.ST1:
+		case STATE_BLIMK_SPRITE.ST1:
 			uitweenalpha.from = alpha_end_sprite; 
 			uitweenalpha.to = 1.0f;
 			uitweenalpha.enabled = true;
 			TweenAlpha.Begin (this.loadTitleSprite, alpha_duration_sprite, 1.0f);
-			state_blimk_alpha = STATE_BLOMK_SPRITE.ST2;
+			state_blimk_alpha = STATE_BLIMK_SPRITE.ST2;
 			break;
-		case STATE_BLOMK_SPRITE.ST2:
+		case STATE_BLIMK_SPRITE.ST2:
 			uitweenalpha.from = 1.0f; 
 			uitweenalpha.to = alpha_end_sprite;
 			uitweenalpha.enabled = true;
 			TweenAlpha.Begin (this.loadTitleSprite, alpha_duration_sprite, alpha_end_sprite);
-			state_blimk_alpha = STATE_BLOMK_SPRITE.ST3;
+			state_blimk_alpha = STATE_BLIMK_SPRITE.ST3;
 			break;
-		case STATE_BLOMK_SPRITE.ST3:
+		case STATE_BLIMK_SPRITE.ST3:
 			uitweenalpha.from = alpha_end_sprite; 
 			uitweenalpha.to = 1.0f;
 			uitweenalpha.enabled = true;
 			TweenAlpha.Begin (this.loadTitleSprite, alpha_duration_sprite, 1.0f);
-			state_blimk_alpha = STATE_BLOMK_SPRITE.NONE;
+			state_blimk_alpha = STATE_BLIMK_SPRITE.NONE;
 			break;
 		default:
 			break;
 		}
 	}
 
-	private void StatBlimkSpriteLoadPosition()
+	private void StartBlimkSpriteLoadPosition()
 	{
 		uitweenalpha.from = 1.0f; 
 		uitweenalpha.to = alpha_end_sprite;
 		uitweenalpha.enabled = true;
 		TweenAlpha.Begin (this.loadTitleSprite, alpha_duration_sprite, alpha_end_sprite);
-		state_blimk_alpha = STATE_BLOMK_SPRITE.ST1;
+		state_blimk_alpha = STATE_BLIMK_SPRITE.ST1;
 	}
 }

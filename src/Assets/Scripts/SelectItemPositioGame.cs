@@ -13,7 +13,7 @@ public class SelectItemPositioGame : MonoBehaviour {
 	//----------------------------------------------------------------------
 	public void OnClickItemPosition() 
 	{
-		GameObject gameObject = DialogSaveLoad.GeSelfObject();
+		GameObject gameObject = DialogSaveLoad.GetSelfObject();
 		DialogSaveLoad dialog_save_load = gameObject.GetComponent<DialogSaveLoad>();
 		dialog_save_load.UpdateClickItemPositionGame(this.gameObject);
 	}
