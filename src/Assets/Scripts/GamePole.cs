@@ -42,7 +42,7 @@ public class GamePole: MonoBehaviour {
 	private bool flPressBtnScroll;
 	private statescroll state_scroll;
 
-	private statescrolllabels states_croll_labels;
+	private statescrolllabels state_scroll_labels;
 
 	public static ArrayList listLabelLog;
 	private static ArrayList listStrLog;
@@ -73,7 +73,7 @@ public class GamePole: MonoBehaviour {
 		head_for_liststrlog = 0;
 		tail_for_liststrlog = 0;
 		state_scroll = statescroll.NONE;
-		states_croll_labels = statescrolllabels.NONE;
+		state_scroll_labels = statescrolllabels.NONE;
 
 		listLabelLog = new ArrayList ();
 		listStrLog = new ArrayList ();
@@ -117,7 +117,7 @@ public class GamePole: MonoBehaviour {
 				if (Mathf.Abs (angle) > StaticData.max_angle_label_scroll) {
 					angle = StaticData.max_angle_label_scroll * Mathf.Sign (angle);
 				}
-				switch (states_croll_labels) {
+				switch (state_scroll_labels) {
 				case statescrolllabels.NONE:
 					break;
 				case statescrolllabels.UP:
@@ -162,7 +162,7 @@ public class GamePole: MonoBehaviour {
 				if (Mathf.Abs(angle) > StaticData.max_angle_label_scroll) {
 					angle = StaticData.max_angle_label_scroll * Mathf.Sign (angle);
 				}
-				switch (states_croll_labels) {
+				switch (state_scroll_labels) {
 				case statescrolllabels.NONE:
 					break;
 				case statescrolllabels.UP:
@@ -308,7 +308,7 @@ public class GamePole: MonoBehaviour {
 
 		if (listStrLog.Count < listLabelLog.Count || head_for_liststrlog == 0) {
 
-			states_croll_labels = statescrolllabels.NONE;
+			state_scroll_labels = statescrolllabels.NONE;
 
 			int j = 0;
 			head_for_liststrlog = 0;
@@ -323,11 +323,11 @@ public class GamePole: MonoBehaviour {
 			}
 			
 			if(listStrLog.Count > listLabelLog.Count){
-				states_croll_labels = statescrolllabels.UPDOWN;
+				state_scroll_labels = statescrolllabels.UPDOWN;
 			}
 			tail_for_liststrlog--;
 		} else {
-			states_croll_labels = statescrolllabels.UPDOWN;
+			state_scroll_labels = statescrolllabels.UPDOWN;
 
 			int j = 0;
 			for (int i=head_for_liststrlog; i<=tail_for_liststrlog; i++) {
@@ -346,7 +346,7 @@ public class GamePole: MonoBehaviour {
 	public void OnTopBorderScroll () {
 		//Обработка события когда центр колеса коснулся верхней границы
 
-		if (states_croll_labels != statescrolllabels.UPDOWN && states_croll_labels != statescrolllabels.UP) {
+		if (state_scroll_labels != statescrolllabels.UPDOWN && state_scroll_labels != statescrolllabels.UP) {
 			return;
 		}
 
@@ -361,12 +361,12 @@ public class GamePole: MonoBehaviour {
 			if (tail_for_liststrlog+1 < listStrLog.Count) {
 				head_for_liststrlog++;
 				tail_for_liststrlog++;
-				states_croll_labels = statescrolllabels.UPDOWN;
+				state_scroll_labels = statescrolllabels.UPDOWN;
 			}
 			last.text = (string)listStrLog[tail_for_liststrlog];
 
 		} else {
-			states_croll_labels = statescrolllabels.DOWN;
+			state_scroll_labels = statescrolllabels.DOWN;
 		}
 	}
 
@@ -381,7 +381,7 @@ public class GamePole: MonoBehaviour {
 	/// </summary>
 	public void OnBottomBorderScroll () {
 		//Обработка события когда центр колеса коснулся нижней границы
-		if (states_croll_labels != statescrolllabels.UPDOWN && states_croll_labels != statescrolllabels.DOWN) {
+		if (state_scroll_labels != statescrolllabels.UPDOWN && state_scroll_labels != statescrolllabels.DOWN) {
 			return;
 		}
 
@@ -397,13 +397,13 @@ public class GamePole: MonoBehaviour {
 			if (head_for_liststrlog-1 >= 0) {
 				head_for_liststrlog--;
 				tail_for_liststrlog--;
-				states_croll_labels = statescrolllabels.UPDOWN;
+				state_scroll_labels = statescrolllabels.UPDOWN;
 			}
 
 			last.text = (string)listStrLog[head_for_liststrlog];
 
 		} else {
-			states_croll_labels = statescrolllabels.UP;
+			state_scroll_labels = statescrolllabels.UP;
 		}
 	}
 
