@@ -19,7 +19,7 @@ public class AdMobManager : MonoBehaviour
 		
 	}
 
-	#region AdMob lisinters
+	#region AdMob listeners
 
 	//AdMob Banner
 	public void onAdLoadedBanner(string empty) 

@@ -17,9 +17,9 @@ public class BlimkCells : MonoBehaviour {
 		// the cell starts inactive: the board geometry is taken on first use
 		if(sizecell == 0.0f)
 		{
-			sizecell = Mathf.Abs((float)(cornerdesk2.transform.localPosition.x - cornerdesk1.transform.localPosition.x) / 8);
-			tp1.x = (float)(cornerdesk1.transform.localPosition.x + sizecell / 2);
-			tp1.y = (float)(cornerdesk1.transform.localPosition.y + sizecell / 2);
+			sizecell = Mathf.Abs((cornerdesk2.transform.localPosition.x - cornerdesk1.transform.localPosition.x) / 8);
+			tp1.x = cornerdesk1.transform.localPosition.x + sizecell / 2;
+			tp1.y = cornerdesk1.transform.localPosition.y + sizecell / 2;
 		}
 
 		Vector3 tv = new Vector3();

@@ -41,7 +41,7 @@ public class EngineChess : MonoBehaviour
 	};
 
 	private const int delta_press_reset = 300;
-	private const int number_clicl_reset_result = 8;
+	private const int number_click_reset_result = 8;
 
 	public GameObject startfigure = null;
 	public GameObject desk = null;
@@ -83,7 +83,7 @@ public class EngineChess : MonoBehaviour
 		THINKING,
 		THINKINGPROMT,
 	};
-	private static t_kind_thread_thinking s_thrad_thinking = t_kind_thread_thinking.NONE;
+	private static t_kind_thread_thinking s_thread_thinking = t_kind_thread_thinking.NONE;
 	
 	private enum t_kind_thread_time: int
 	{
@@ -147,7 +147,7 @@ public class EngineChess : MonoBehaviour
 			case StaticData.MODE_GAME.FEN: clipWin  = Resources.Load("gong2", typeof(AudioClip)) as AudioClip; break;
 		}
 		self_object = gameObject;
-		s_thrad_thinking = t_kind_thread_thinking.NONE;
+		s_thread_thinking = t_kind_thread_thinking.NONE;
 		
 		listFiguries.Clear();
 
@@ -211,7 +211,7 @@ public class EngineChess : MonoBehaviour
 						{
 							count_press_reset_result_game++;
 							pre_time_reset = (int)(Time.time * 1000);
-							if(count_press_reset_result_game >= number_clicl_reset_result)
+							if(count_press_reset_result_game >= number_click_reset_result)
 							{
 								switch(StaticData.state_type_game)
 								{
@@ -1004,7 +1004,7 @@ public class EngineChess : MonoBehaviour
 	{
 		StaticData.log_game("done thinking: " + s_think_move + " " + s_think_notation, true);
 		
-		Vector2 vposend = PositionFigure.XYGrekoToXYDesk(s_think_move);
+		Vector2 vposend = PositionFigure.XYGrecoToXYDesk(s_think_move);
 		GameObject figure = GetFigureForYXPosDesk(vposend);
 
 		if(figure)
@@ -1015,7 +1015,7 @@ public class EngineChess : MonoBehaviour
 			GamePole.AddNewStrToLog(s_think_notation);
 			
 			String sMoveNewPosDesk = s_think_move.Substring(2);
-			vposend = PositionFigure.XYGrekoToXYDesk(sMoveNewPosDesk);
+			vposend = PositionFigure.XYGrecoToXYDesk(sMoveNewPosDesk);
 			PositionFigure posfig = figure.GetComponent<PositionFigure>();
 			posfig.SetXYCurrentDeskPos(vposend);
 			posfig.isStatefigure = PositionFigure.t_statefigure.TWEENPOSITIONGO;
@@ -1029,7 +1029,7 @@ public class EngineChess : MonoBehaviour
 			else if(IsOOOPresentInNotation(s_think_notation))
 				posfig.isStatefigure = PositionFigure.t_statefigure.TWEENPOSITIONOOO;
 
-			if(IsSpawn8PresentInNotation(s_think_notation))
+			if(IsPawn8PresentInNotation(s_think_notation))
 			{
 				if(IsXPresentInNotation(s_think_notation))
 				{
@@ -1040,7 +1040,7 @@ public class EngineChess : MonoBehaviour
 					posfig.isStatefigure = PositionFigure.t_statefigure.TWEENPOSITIONGOTHINKPAWN8;
 				}
 				selectfigure = figure;
-				sMovePawnNewKind = GetCharSpawn8ForNotation(s_think_notation);
+				sMovePawnNewKind = GetCharPawn8ForNotation(s_think_notation);
 				AddNewInfoForMoveStore(figure, sMovePawnNewKind);
 				ChangeKindPawn8();
 			}
@@ -1062,12 +1062,12 @@ public class EngineChess : MonoBehaviour
 			return;
 		}
 		
-		if(s_thrad_thinking != t_kind_thread_thinking.NONE)
+		if(s_thread_thinking != t_kind_thread_thinking.NONE)
 			return;
 		
 		StaticData.log_game("thinking...", true);
 		
-		s_thrad_thinking = thinkgoal;
+		s_thread_thinking = thinkgoal;
 		
 		AnimationR.StartShowAnimR();
 		
@@ -1107,7 +1107,7 @@ public class EngineChess : MonoBehaviour
 		b_think_result = String.Compare(strings[0].ToLower(), "true") == 0;
 		if(b_think_result == true)
 		{
-			switch(s_thrad_thinking)
+			switch(s_thread_thinking)
 			{
 				case t_kind_thread_thinking.THINKING:
 				{
@@ -1139,8 +1139,8 @@ public class EngineChess : MonoBehaviour
 						AnimationR.StopShowAnimR(AnimationR.c_duration_tween_alfa);
 						
 						// make promt
-						Vector2 vposstart = PositionFigure.XYGrekoToXYDesk(s_think_move.Substring(0, 2));
-						Vector2 vposend = PositionFigure.XYGrekoToXYDesk(s_think_move.Substring(2, 2));
+						Vector2 vposstart = PositionFigure.XYGrecoToXYDesk(s_think_move.Substring(0, 2));
+						Vector2 vposend = PositionFigure.XYGrecoToXYDesk(s_think_move.Substring(2, 2));
 						
 						NGUITools.BringForward(showpoint1);
 						NGUITools.BringForward(showpoint2);
@@ -1170,8 +1170,8 @@ public class EngineChess : MonoBehaviour
 			AnimationR.StopShowAnimR(AnimationR.c_duration_tween_alfa);
 		}
 		
-		bool hint_lost = !b_think_result && s_thrad_thinking == t_kind_thread_thinking.THINKINGPROMT;
-		s_thrad_thinking = t_kind_thread_thinking.NONE;
+		bool hint_lost = !b_think_result && s_thread_thinking == t_kind_thread_thinking.THINKINGPROMT;
+		s_thread_thinking = t_kind_thread_thinking.NONE;
 		// a move made during the hint: the computer's answer waited for it
 		if(hint_lost && StaticData.state_type_game == StaticData.TYPE_GAME.PC && current_color_move != StaticData.state_color_game)
 			StartThinking(t_kind_thread_thinking.THINKING);
@@ -1277,7 +1277,7 @@ public class EngineChess : MonoBehaviour
 		return b;
 	}
 	
-	public bool IsSpawn8PresentInNotation(string notation)
+	public bool IsPawn8PresentInNotation(string notation)
 	{
 		bool b = false;
 		if(notation.Contains("="))
@@ -1454,7 +1454,7 @@ public class EngineChess : MonoBehaviour
 	
 	public void onClickBtnUndo()
 	{
-		if(GamePole.fl_disabel_menu || s_thrad_thinking != t_kind_thread_thinking.NONE)
+		if(GamePole.fl_disabel_menu || s_thread_thinking != t_kind_thread_thinking.NONE)
 			return;
 		
 		HideAllSteps();
@@ -1515,7 +1515,7 @@ public class EngineChess : MonoBehaviour
 		sMovePawnNewKind = "q";
 	}
 
-	public string GetCharSpawn8ForNotation(string notation)
+	public string GetCharPawn8ForNotation(string notation)
 	{
 		string stridfigure = String.Empty;
 
@@ -1568,7 +1568,7 @@ public class EngineChess : MonoBehaviour
 		StaticData.log_game("show end game");
 		yield return new WaitForSeconds(0.5f);
 		yield return new WaitForEndOfFrame();
-		SaveScreenPoleToPNGFile();
+		SaveScreenPoleToJPGFile();
 
 		yield return new WaitForSeconds(0.5f);
 		
@@ -2353,14 +2353,14 @@ public class EngineChess : MonoBehaviour
 			StaticData.fl_allow_update_result_data);
 	}
 	///////////
-	public void StartBlimkPromt(Vector2 posfrom, Vector2 posfto)
+	public void StartBlimkPromt(Vector2 posfrom, Vector2 posto)
 	{
 		BlimkCells c1 = showpoint1.GetComponent<BlimkCells>();
 		c1.SetXYPosGrid((int)posfrom.x, (int)posfrom.y);
 		c1.StartBlimk();
 
 		BlimkCells c2 = showpoint2.GetComponent<BlimkCells>();
-		c2.SetXYPosGrid((int)posfto.x, (int)posfto.y);
+		c2.SetXYPosGrid((int)posto.x, (int)posto.y);
 		c2.StartBlimk();
 	}
 
@@ -2687,17 +2687,17 @@ public class EngineChess : MonoBehaviour
 	}
 
 /////////
-	public void SaveScreenPoleToPNGFile()
+	public void SaveScreenPoleToJPGFile()
 	{
-		StaticData.DeletePngScreenFileForPoleGame();
+		StaticData.DeleteJpgScreenFileForPoleGame();
 
 		EngineChess engchess = self_object.GetComponent<EngineChess>();
-		Vector3 vpospng = Camera.main.WorldToScreenPoint(engchess.cornerdesk1.transform.position);
-		Vector3 vpospng2 = Camera.main.WorldToScreenPoint(engchess.cornerdesk2.transform.position);
-		int width = (int)(vpospng2.x - vpospng.x);
-		int height = (int)(vpospng2.y - vpospng.y);
+		Vector3 corner1 = Camera.main.WorldToScreenPoint(engchess.cornerdesk1.transform.position);
+		Vector3 corner2 = Camera.main.WorldToScreenPoint(engchess.cornerdesk2.transform.position);
+		int width = (int)(corner2.x - corner1.x);
+		int height = (int)(corner2.y - corner1.y);
 		Texture2D sht = new Texture2D(width, height, TextureFormat.RGB24, false);
-		sht.ReadPixels(new Rect((int)vpospng.x, (int)vpospng.y, width, height), 0 , 0);
+		sht.ReadPixels(new Rect((int)corner1.x, (int)corner1.y, width, height), 0 , 0);
 		sht.Apply();
 		
 		// small
@@ -2706,13 +2706,13 @@ public class EngineChess : MonoBehaviour
 		byte[] bytes = sht.EncodeToJPG();
 		GameObject.Destroy(sht);
 		
-		StaticData.NameFileGamePole = GetNameFileScreenShortPolEgame();
+		StaticData.NameFileGamePole = GetNameFileScreenShotPoleGame();
 		
 		File.WriteAllBytes(StaticData.NameFileGamePole, bytes);
 		StaticData.log_game("png file: " + StaticData.NameFileGamePole);
 	}
 	
-	public static string GetNameFileScreenShortPolEgame()
+	public static string GetNameFileScreenShotPoleGame()
 	{
 		string strFolderNewPicture = String.Empty;
 		strFolderNewPicture = Application.persistentDataPath + "/Img";

@@ -43,7 +43,7 @@ public class MainSceneGame : MonoBehaviour {
 
 		CheckStateVKBtn ();
 
-		StaticData.DeletePngScreenFileForPoleGame ();
+		StaticData.DeleteJpgScreenFileForPoleGame ();
 		switch (StaticData.mode_game) {
 		case StaticData.MODE_GAME.STANDART:
 			break;
@@ -264,7 +264,6 @@ public class MainSceneGame : MonoBehaviour {
 	/// Обработка событий передачи сообщений от модулей игры
 	/// </summary>
 	public void OnEventMessageThinking (string args) {
-		MainSceneGame current_mod = self_object.GetComponent<MainSceneGame> ();
 	}
 
 	//EventMessage ------------------------------------------------------------------

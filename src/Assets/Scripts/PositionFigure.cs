@@ -61,9 +61,9 @@ public class PositionFigure : MonoBehaviour {
 		statefigure = t_statefigure.NONE;
 		tp1 = new Vector2 ();
 
-		sizecell = Mathf.Abs((float)(cornerdesk2.transform.localPosition.x - cornerdesk1.transform.localPosition.x) / 8);
-		tp1.x = (float)(cornerdesk1.transform.localPosition.x + sizecell / 2);
-		tp1.y = (float)(cornerdesk1.transform.localPosition.y + sizecell / 2);
+		sizecell = Mathf.Abs((cornerdesk2.transform.localPosition.x - cornerdesk1.transform.localPosition.x) / 8);
+		tp1.x = cornerdesk1.transform.localPosition.x + sizecell / 2;
+		tp1.y = cornerdesk1.transform.localPosition.y + sizecell / 2;
 
 		return;
 	}
@@ -332,7 +332,7 @@ public class PositionFigure : MonoBehaviour {
 		return;
 	}
 	//-------------------------------
-	public void OnFinishedTweenAlpa()
+	public void OnFinishedTweenAlpha()
 	{
 		TweenAlpha talfa = GetComponent<TweenAlpha>();
 
@@ -648,9 +648,9 @@ public class PositionFigure : MonoBehaviour {
 	//------------------------------
 	public void InitSelfEvent()
 	{
-		TweenPosition talfa = GetComponent<TweenPosition>();
-		EventDelegate.Remove(talfa.onFinished, OnFinishedTweenPosition);
-		EventDelegate.Set(talfa.onFinished, OnFinishedTweenPosition);
+		TweenPosition tpos = GetComponent<TweenPosition>();
+		EventDelegate.Remove(tpos.onFinished, OnFinishedTweenPosition);
+		EventDelegate.Set(tpos.onFinished, OnFinishedTweenPosition);
 
 		UIButton btn = GetComponent<UIButton>();
 		
@@ -660,9 +660,9 @@ public class PositionFigure : MonoBehaviour {
 		EventDelegate.Set(btn.onClick, OnClickButton);
 		EventDelegate.Set(btn.onPress, OnPressButton);
 
-		TweenAlpha talfa2 = GetComponent<TweenAlpha>();
-		EventDelegate.Remove(talfa2.onFinished, OnFinishedTweenAlpa);
-		EventDelegate.Set(talfa2.onFinished, OnFinishedTweenAlpa);
+		TweenAlpha talfa = GetComponent<TweenAlpha>();
+		EventDelegate.Remove(talfa.onFinished, OnFinishedTweenAlpha);
+		EventDelegate.Set(talfa.onFinished, OnFinishedTweenAlpha);
 
 		return;
 	}
@@ -775,7 +775,7 @@ public class PositionFigure : MonoBehaviour {
 		return s;
 	}
 	//-------------------------------
-	public static Vector2 XYGrekoToXYDesk(string smove)
+	public static Vector2 XYGrecoToXYDesk(string smove)
 	{
 		Vector2 p = new Vector2();
 		switch(StaticData.state_color_game)

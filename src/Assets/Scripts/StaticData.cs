@@ -82,7 +82,7 @@ public static class StaticData
 		return null;
 	}
 	//----------------------------------------------------------------------
-	public static void DeletePngScreenFileForPoleGame()
+	public static void DeleteJpgScreenFileForPoleGame()
 	{
 		try
 		{

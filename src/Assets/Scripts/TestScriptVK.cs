@@ -50,7 +50,7 @@ public class TestScriptVK : MonoBehaviour
 	
 	public void OnClickPostToWall()
 	{
-		SaveScreenPoleToPNGFile ();
+		SaveScreenPoleToJPGFile ();
 		if (cntrlvk != null)
 		{
 			cntrlvk.PostToWallVK(NameFileGamePole, "photo100000000_200000000", "The Game over!\nYour win!", "GARTANIX GAME", "http://www.google.ru");
@@ -87,9 +87,9 @@ public class TestScriptVK : MonoBehaviour
 			cntrladmob.showInterstital();
 	}
 
-	public void SaveScreenPoleToPNGFile()
+	public void SaveScreenPoleToJPGFile()
 	{
-		DeletePngScreenFileForPoleGame ();
+		DeleteJpgScreenFileForPoleGame ();
 		
 
 		Vector3 corner1 = Camera.main.WorldToScreenPoint (cornerdesk1.transform.position);
@@ -105,11 +105,11 @@ public class TestScriptVK : MonoBehaviour
 		byte[] bytes = t.EncodeToJPG ();
 		UnityEngine.Object.Destroy (t);
 
-		NameFileGamePole = GetNameFileScreenShortPolEgame ();
+		NameFileGamePole = GetNameFileScreenShotPoleGame ();
 		File.WriteAllBytes (NameFileGamePole, bytes);
 	}
 
-	public string GetNameFileScreenShortPolEgame()
+	public string GetNameFileScreenShotPoleGame()
 	{
 		string NameFile = Application.persistentDataPath + "/Settings";
 		if (!Directory.Exists (NameFile)) 
@@ -121,7 +121,7 @@ public class TestScriptVK : MonoBehaviour
 		return NameFile;
 	}
 
-	public void DeletePngScreenFileForPoleGame()
+	public void DeleteJpgScreenFileForPoleGame()
 	{
 		try
 		{
