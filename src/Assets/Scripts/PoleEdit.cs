@@ -71,15 +71,14 @@ public class PoleEdit : MonoBehaviour {
 	void Start () {
 		state_sel_figure = t_state_sel_figure.NONE;
 
-		Vector2 point0,point1;
+		Vector2 point1;
 		point1 = new Vector2 ();
-		float halfsizecell = Mathf.Abs (cornerdesk2.transform.localPosition.x - cornerdesk1.transform.localPosition.x) / 8;
-		point1.x = cornerdesk1.transform.localPosition.x + halfsizecell/2;
-		point1.y = cornerdesk1.transform.localPosition.y + halfsizecell/2;
+		float sizecell = Mathf.Abs (cornerdesk2.transform.localPosition.x - cornerdesk1.transform.localPosition.x) / 8;
+		point1.x = cornerdesk1.transform.localPosition.x + sizecell/2;
+		point1.y = cornerdesk1.transform.localPosition.y + sizecell/2;
 
-		point0 = point1;
-		pointcorner0 = point0;
-		sizecell0 = halfsizecell;
+		pointcorner0 = point1;
+		sizecell0 = sizecell;
 		topDragScroll = topDragScrollFigs; 
 		bottomDragScroll = bottomDragScrollFigs;
 		rootDragDrop = rootDragDropFigs;
@@ -141,7 +140,7 @@ public class PoleEdit : MonoBehaviour {
 
 	public void ToCloneFigure(GameObject figure) {
 		int count_pawn = 0;
-		int count_fers = 0;
+		int count_same_kind = 0;
 		PositionEditFig posedfig = figure.GetComponent<PositionEditFig> ();
 		if (posedfig != null) {
 			switch (posedfig.kind_figure) {
@@ -179,7 +178,7 @@ public class PoleEdit : MonoBehaviour {
 					GameObject gm = (GameObject)arrayfigs [i];
 					PositionEditFig pof = gm.GetComponent<PositionEditFig> ();
 					if (pof.kind_figure == t_kind_figures.FERZE) {
-						count_fers++;
+						count_same_kind++;
 					}
 				}
 				break;
@@ -188,7 +187,7 @@ public class PoleEdit : MonoBehaviour {
 					GameObject gm = (GameObject)arrayfigs [i];
 					PositionEditFig pof = gm.GetComponent<PositionEditFig> ();
 					if (pof.kind_figure == t_kind_figures.BISHOP) {
-						count_fers++;
+						count_same_kind++;
 					}
 				}
 				break;
@@ -197,7 +196,7 @@ public class PoleEdit : MonoBehaviour {
 					GameObject gm = (GameObject)arrayfigs [i];
 					PositionEditFig pof = gm.GetComponent<PositionEditFig> ();
 					if (pof.kind_figure == t_kind_figures.HORSE) {
-						count_fers++;
+						count_same_kind++;
 					}
 				}
 				break;
@@ -206,7 +205,7 @@ public class PoleEdit : MonoBehaviour {
 					GameObject gm = (GameObject)arrayfigs [i];
 					PositionEditFig pof = gm.GetComponent<PositionEditFig> ();
 					if (pof.kind_figure == t_kind_figures.ROOK) {
-						count_fers++;
+						count_same_kind++;
 					}
 				}
 				break;
@@ -225,10 +224,10 @@ public class PoleEdit : MonoBehaviour {
 			case t_kind_figures.FERZE: 
 				if (count_pawn != 0) {
 					if (edfdd != null) {
-						if (count_fers < 9) {
+						if (count_same_kind < 9) {
 							edfdd.cloneOnDrag = true;
 						}
-						if (count_fers > 1) {
+						if (count_same_kind > 1) {
 							posedfig.mustDeletePawn = true;
 						}
 					}
@@ -239,16 +238,16 @@ public class PoleEdit : MonoBehaviour {
 			case t_kind_figures.BISHOP: 
 				if (count_pawn != 0) {
 					if (edfdd != null) {
-						if (count_fers < 10) {
+						if (count_same_kind < 10) {
 							edfdd.cloneOnDrag = true;
 						}
-						if (count_fers > 2) {
+						if (count_same_kind > 2) {
 							posedfig.mustDeletePawn = true;
 						}
 					}
 				} else {
 					if (edfdd != null) {
-						if(count_fers < 2) {
+						if(count_same_kind < 2) {
 							edfdd.cloneOnDrag = true;
 						}
 					}
@@ -472,7 +471,7 @@ public class PoleEdit : MonoBehaviour {
 		int count_bishop = 0;
 		int count_rook = 0;
 		Transform[] tss = null;
-		bool parencolid_changed = false;
+		bool grid_changed = false;
 		PositionEditFig poseditfigure = figure.GetComponent<PositionEditFig> ();
 		if (poseditfigure != null) {
 			switch(poseditfigure.color_figure) {
@@ -554,7 +553,7 @@ public class PoleEdit : MonoBehaviour {
 
 					listfigures.Add(gm);
 
-					parencolid_changed = true;
+					grid_changed = true;
 				}
 				break;
 			}
@@ -572,7 +571,7 @@ public class PoleEdit : MonoBehaviour {
 							if(figure != t.gameObject) {
 								listfigures.Remove(figure);
 								NGUITools.Destroy(figure);
-								parencolid_changed = true;
+								grid_changed = true;
 							}
 						}
 						break;
@@ -580,7 +579,7 @@ public class PoleEdit : MonoBehaviour {
 				}
 			}
 
-			if (parencolid_changed) {
+			if (grid_changed) {
 				StartCoroutine (UpdateGridFigs());
 			}
 		}
@@ -686,10 +685,10 @@ public class PoleEdit : MonoBehaviour {
 	/// </summary>
 	/// <returns>The fen.</returns>
 	public string GetFen() {
-		bool wcastl_o = false;
 		bool wcastl_oo = false;
-		bool bcastl_o = false;
+		bool wcastl_ooo = false;
 		bool bcastl_oo = false;
+		bool bcastl_ooo = false;
 		string fen = "";
 		ArrayList rowarray = new ArrayList ();
 		for (int y = 1; y <= 8; y++) {
@@ -708,20 +707,20 @@ public class PoleEdit : MonoBehaviour {
 				case t_kind_figures.OO: 
 					switch(pedfig.color_figure) {
 					case StaticData.COLOR_GAME_FIGURE.WHITE: 
-						wcastl_o = true; 
+						wcastl_oo = true; 
 						break;
 					case StaticData.COLOR_GAME_FIGURE.BLACK: 
-						bcastl_o = true; 
+						bcastl_oo = true; 
 						break;
 					}
 					break;
 				case t_kind_figures.OOO: 
 					switch(pedfig.color_figure) {
 					case StaticData.COLOR_GAME_FIGURE.WHITE: 
-						wcastl_oo = true; 
+						wcastl_ooo = true; 
 						break;
 					case StaticData.COLOR_GAME_FIGURE.BLACK: 
-						bcastl_oo = true; 
+						bcastl_ooo = true; 
 						break;
 					}
 					break;
@@ -809,16 +808,16 @@ public class PoleEdit : MonoBehaviour {
 		}
 		fen += "w ";
 		string castl = string.Empty;
-		if (wcastl_o) {
+		if (wcastl_oo) {
 			castl = "K";
 		}
-		if (wcastl_oo) {
+		if (wcastl_ooo) {
 			castl += "Q";
 		}
-		if (bcastl_o) {
+		if (bcastl_oo) {
 			castl += "k";
 		}
-		if (bcastl_oo) {
+		if (bcastl_ooo) {
 			castl += "q";
 		}
 		if (castl == string.Empty) {

@@ -30,12 +30,12 @@ public class PositionEditFig : MonoBehaviour {
 	//----------------------------------------------------------------------
 	public void InitSelfEvent() {
 		// перевод по позиции
-		TweenPosition tmp_comp = GetComponent<TweenPosition> ();
-		EventDelegate.Set(tmp_comp.onFinished, OnFinishedTweenPosition);
+		TweenPosition tpos = GetComponent<TweenPosition> ();
+		EventDelegate.Set(tpos.onFinished, OnFinishedTweenPosition);
 		
-		UIButton tmp_comp2 = GetComponent<UIButton> ();
-		EventDelegate.Set (tmp_comp2.onClick, OnClickButton);
-		EventDelegate.Set (tmp_comp2.onPress, OnPressButton);
+		UIButton btn = GetComponent<UIButton> ();
+		EventDelegate.Set (btn.onClick, OnClickButton);
+		EventDelegate.Set (btn.onPress, OnPressButton);
 	}
 	//---------------------------------------------------------------------- 
     public void SetXYPosGrid(int x, int y) {
