@@ -6,14 +6,14 @@ public class ControlAdMob
 	private const string ID_ADMOB_BANNER       = "YOUR_ADMOB_BANNER_UNIT_ID";
 	private const string ID_ADMOB_INTERSTITIAL = "YOUR_ADMOB_INTERSTITIAL_UNIT_ID";
 	
-	readonly AndroidJavaObject _MyClassObject;
+	readonly AndroidJavaObject plugin_object;
 	
 	public ControlAdMob()
 	{
 		try
 		{
-			_MyClassObject = new AndroidJavaObject ("com.gartanix.admobsdk.AdMobUnityPlugin");
-			ensure_not_null (_MyClassObject, "error create control AdMob");
+			plugin_object = new AndroidJavaObject ("com.gartanix.admobsdk.AdMobUnityPlugin");
+			ensure_not_null (plugin_object, "error create control AdMob");
 		}
 		catch(Exception){
 			StaticData.log_game ("Exception on create java object admob");
@@ -24,7 +24,7 @@ public class ControlAdMob
 	{
 		try
 		{
-			_MyClassObject.Call ("showBanner", ID_ADMOB_BANNER, 1);
+			plugin_object.Call ("showBanner", ID_ADMOB_BANNER, 1);
 		}
 		catch(Exception)
 		{
@@ -36,7 +36,7 @@ public class ControlAdMob
 	{
 		try
 		{
-			_MyClassObject.Call ("hideBanner", shouldHide);
+			plugin_object.Call ("hideBanner", shouldHide);
 		}
 		catch(Exception)
 		{
@@ -48,7 +48,7 @@ public class ControlAdMob
 	{
 		try
 		{
-			_MyClassObject.Call ("destroyBanner");
+			plugin_object.Call ("destroyBanner");
 		}
 		catch(Exception)
 		{
@@ -60,7 +60,7 @@ public class ControlAdMob
 	{
 		try
 		{
-			_MyClassObject.Call ("resumeBanner");
+			plugin_object.Call ("resumeBanner");
 		}
 		catch(Exception)
 		{
@@ -72,7 +72,7 @@ public class ControlAdMob
 	{
 		try
 		{
-			_MyClassObject.Call ("pauseBanner");
+			plugin_object.Call ("pauseBanner");
 		}
 		catch(Exception)
 		{
@@ -84,7 +84,7 @@ public class ControlAdMob
 	{
 		try
 		{
-			_MyClassObject.Call ("requestInterstitalAd", ID_ADMOB_INTERSTITIAL);
+			plugin_object.Call ("requestInterstitalAd", ID_ADMOB_INTERSTITIAL);
 		}
 		catch(Exception)
 		{

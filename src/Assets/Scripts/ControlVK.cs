@@ -3,14 +3,14 @@ using System;
 
 public class ControlVK
 {
-	readonly AndroidJavaObject _MyClassObject;
+	readonly AndroidJavaObject plugin_object;
 	
 	public ControlVK()
 	{
 		try
 		{
-			_MyClassObject = new AndroidJavaObject ("com.gartanix.vksdk.VKUnityPlugin");
-			ensure_not_null (_MyClassObject, "error create control VK");
+			plugin_object = new AndroidJavaObject ("com.gartanix.vksdk.VKUnityPlugin");
+			ensure_not_null (plugin_object, "error create control VK");
 		}
 		catch(Exception){
 			StaticData.log_game ("Exception on create java object vk");
@@ -21,7 +21,7 @@ public class ControlVK
 	{
 		try
 		{
-			_MyClassObject.Call ("login");
+			plugin_object.Call ("login");
 		}
 		catch(Exception)
 		{
@@ -33,7 +33,7 @@ public class ControlVK
 	{
 		try
 		{
-			_MyClassObject.Call ("logout");
+			plugin_object.Call ("logout");
 		}
 		catch(Exception)
 		{
@@ -50,7 +50,7 @@ public class ControlVK
 	{
 		try
 		{
-			return _MyClassObject.Call<bool> ("isLogged");
+			return plugin_object.Call<bool> ("isLogged");
 		}
 		catch(Exception)
 		{
@@ -62,7 +62,7 @@ public class ControlVK
 	{
 		try
 		{
-			_MyClassObject.Call ("postToWall", imagePath, photoId, message, appName, link);
+			plugin_object.Call ("postToWall", imagePath, photoId, message, appName, link);
 		}
 		catch(Exception)
 		{
