@@ -23,9 +23,9 @@ public class ControlVK
 		{
 			plugin_object.Call ("login");
 		}
-		catch(Exception)
+		catch(Exception e)
 		{
-			
+			StaticData.error_log_game ("Exception on login vk: " + e.Message);
 		}
 	}
 	
@@ -35,9 +35,9 @@ public class ControlVK
 		{
 			plugin_object.Call ("logout");
 		}
-		catch(Exception)
+		catch(Exception e)
 		{
-			
+			StaticData.error_log_game ("Exception on logout vk: " + e.Message);
 		}
 		
 		if (StaticData.eventVKLogOut != null) 
@@ -64,9 +64,9 @@ public class ControlVK
 		{
 			plugin_object.Call ("postToWall", imagePath, photoId, message, appName, link);
 		}
-		catch(Exception)
+		catch(Exception e)
 		{
-			
+			StaticData.error_log_game ("Exception on post to wall vk: " + e.Message);
 		}
 	}
 	

@@ -1077,6 +1077,8 @@ public class EngineChess : MonoBehaviour
 		}
 		else
 		{
+			s_thread_thinking = t_kind_thread_thinking.NONE;
+			AnimationR.StopShowAnimR(AnimationR.c_duration_tween_alfa);
 			ActionForErrorEngine("Error start thinking!");
 		}
 	}

@@ -83,10 +83,10 @@ public class SerializatorWayOfSet {
 
 		XmlSerializer serializer = new XmlSerializer(typeof(WayOfSet), extraTypes);
 		
-		FileStream fs = new FileStream(datapath, FileMode.Create);
-		
-		serializer.Serialize(fs, dataway);
-		fs.Close();
+		using(FileStream fs = new FileStream(datapath, FileMode.Create))
+		{
+			serializer.Serialize(fs, dataway);
+		}
 	}
 	//-------------------------
 	public static WayOfSet DeXml(string datapath)
@@ -95,16 +95,16 @@ public class SerializatorWayOfSet {
 		
 		XmlSerializer serializer = new XmlSerializer(typeof(WayOfSet), extraTypes);
 		
-		FileStream fs = new FileStream(datapath, FileMode.Open);
-
-		XmlReaderSettings settings = new XmlReaderSettings();
-		settings.XmlResolver = null;
-		XmlReader reader = XmlReader.Create(fs, settings);
-		
-		WayOfSet wayofset = (WayOfSet)serializer.Deserialize(reader);
-		reader.Close();
-		fs.Close();
-		
-		return wayofset;
+		using(FileStream fs = new FileStream(datapath, FileMode.Open))
+		{
+			XmlReaderSettings settings = new XmlReaderSettings();
+			settings.XmlResolver = null;
+			XmlReader reader = XmlReader.Create(fs, settings);
+			
+			WayOfSet wayofset = (WayOfSet)serializer.Deserialize(reader);
+			reader.Close();
+			
+			return wayofset;
+		}
 	}
 }
